@@ -4,7 +4,6 @@ using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Factories;
-using OpenTK.OpenGLES;
 
 namespace ShootinGallery
 {

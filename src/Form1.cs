@@ -1008,7 +1008,7 @@ namespace ShootinGallery
         /// <summary>
         /// Folder of the executing assembly, used to find the music file.
         /// </summary>
-        private static string _applicationPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+        private static string _applicationPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
         /// <summary>
         /// Set by the constructor when no GL display could be obtained, and checked by Form1_Load.
         /// </summary>
@@ -1428,7 +1428,7 @@ namespace ShootinGallery
         /// </summary>
         private string Snapshot()
         {
-            string path = @"\My Documents\WSGLScore";
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "WSGLScore");
 
             Rectangle screenshotTaker = this.Bounds;
             Graphics graph = this.CreateGraphics();

@@ -41,7 +41,7 @@ namespace ShootinGallery {
 		/// A single Random is shared by every caller in the game.
 		/// </summary>
 		public static Random rand = new Random();
-		public static string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+		public static string appPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
 		public static PhysicsSimulator World {
 			set { _world = value; }

@@ -22,7 +22,7 @@ namespace ShootinGallery
 		/// </summary>
 		static Settings()
 		{
-            m_settingsPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            m_settingsPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             m_settingsPath += "\\Settings.xml";
 
 			if (!File.Exists(m_settingsPath))

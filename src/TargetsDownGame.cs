@@ -1,4 +1,5 @@
 using System;
+using FarseerGames.FarseerPhysics.Collisions;
 using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Mathematics;
 using OpenGLES;

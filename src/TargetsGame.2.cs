@@ -4,8 +4,6 @@ using FarseerGames.FarseerPhysics.Dynamics;
 using FarseerGames.FarseerPhysics.Mathematics;
 using FarseerGames.FarseerPhysics.Factories;
 using FarseerGames.FarseerPhysics.Collisions;
-using OpenTK.OpenGLES;
-using OpenTK.Platform.WindowsCE;
 
 
 namespace ShootinGallery

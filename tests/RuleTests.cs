@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Reflection;
+using FarseerGames.FarseerPhysics.Mathematics;
+using ShootinGallery;
+using Xunit;
+
+namespace Shootin.Tests
+{
+    /// <summary>
+    /// The rules that the jobs rest on, each inside a running Form1, since they draw and use its
+    /// physics world.
+    /// </summary>
+    public class RuleTests
+    {
+        [Fact]
+        public void SetHighScoreKeepsTheBestThreeInOrderAndTiesGoBelow()
+        {
+            GameHost.Run(h =>
+            {
+                int[][] cases = { new[] { 40, 50, 40, 30 }, new[] { 60, 60, 50, 30 }, new[] { 30, 50, 30, 30 }, new[] { 10, 50, 30, 10 } };
+                foreach (int[] c in cases)
+                {
+                    Settings.TargetsHS30 = new[] { 50, 30, 10 };
+                    TargetsDemoGame game = new TargetsDemoGame(30);
+                    game.AddPoints(c[0]);
+                    game.SetHighScore();
+                    Assert.Equal(new[] { c[1], c[2], c[3] }, Settings.TargetsHS30);
+                }
+            });
+        }
+
+        [Fact]
+        public void AnUnknownRoundLengthHasNoSecondsAndNoTable()
+        {
+            GameHost.Run(h =>
+            {
+                TargetsDemoGame game = new TargetsDemoGame();
+                game.SetTimer(45);
+                Assert.Throws<Exception>(() => game.NumSeconds);
+                Assert.Throws<Exception>(() => game.HighScores);
+                Assert.Throws<Exception>(() => game.HighScores = new[] { 1, 2, 3 });
+                game.SetTimer(180);
+                Assert.Equal(180, game.NumSeconds);
+            });
+        }
+
+        [Fact]
+        public void TargetRingsScoreByDistanceFromTheCentre()
+        {
+            GameHost.Run(h =>
+            {
+                h.Frames(1);
+                List<int> points = new List<int>();
+                TargetActor target = new TargetActor(p => points.Add(p));
+                target.setTargetActor(PhysiVals.toMeters(new Vector2(240, 320)), 1f, Vector2.Zero, true, false);
+                uint[] colours = { target.Click(240, 320), target.Click(260, 320), target.Click(240, 280),
+                    target.Click(290, 320), target.Click(240, 390) };
+                Assert.Equal(new[] { 8, 4, 2, 1, 0 }, points);
+                Assert.Equal(new uint[] { 0xFFFCE94F, 0xFFEF2929, 0xFF729FCF, 0xFF2E3436, 0 }, colours);
+                target.Active = false;
+                Assert.Equal(0u, target.Click(240, 320));
+                Assert.Equal(5, points.Count);
+            });
+        }
+
+        [Fact]
+        public void SettingsGiveDefaultsAndComeBackFromTheFile()
+        {
+            NameValueCollection stored = (NameValueCollection)typeof(Settings)
+                .GetField("m_settings", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            stored.Clear();
+            Assert.False(Settings.MusicOn);
+            Assert.False(Settings.SoundOn);
+            Assert.True(Settings.BGEnabled);
+            Assert.True(Settings.ParticlesEnabled);
+            Assert.False(Settings.FPSEnabled);
+            Assert.Equal(2, Settings.Difficulty);
+            Assert.Equal(new[] { 0, 0, 0 }, Settings.TargetsHS60);
+
+            Settings.Difficulty = 3;
+            Settings.TargetsHS180 = new[] { 30, 20, 10 };
+            Settings.FPSEnabled = true;
+            typeof(Settings).TypeInitializer.Invoke(null, null);
+            Assert.Equal(3, Settings.Difficulty);
+            Assert.Equal(new[] { 30, 20, 10 }, Settings.TargetsHS180);
+            Assert.True(Settings.FPSEnabled);
+            Assert.True(Settings.BGEnabled);
+            Settings.FPSEnabled = false;
+        }
+    }
+}
