@@ -1,6 +1,5 @@
 using System;
 using FarseerGames.FarseerPhysics.Mathematics;
-using OpenGLES;
 
 namespace ShootinGallery
 {
@@ -73,22 +72,12 @@ namespace ShootinGallery
         /// </summary>
         public void Update()
         {
-            // PointActor draws at z 0 with an identity modelview, in front of the default view's
-            // near plane (Orthof near 1), where GL clips it. Shifting the projection back by
-            // Costume's depth of 50 shows the points at the depth of everything else, so the
-            // order of drawing decides as it does for costumes.
-            gl.MatrixMode(gl.PROJECTION);
-            gl.Translatef(0, 0, -50f);
-            gl.MatrixMode(gl.MODELVIEW);
             for (int i = 0; i < _points.Length; i++)
             {
                 _pos[i] = new Vector2(_pos[i].X + _vel[i].X * PhysiVals.frameTime, _pos[i].Y + _vel[i].Y * PhysiVals.frameTime);
                 _points[i].SetPointActor(_pos[i], _life - _frame, _size, _color);
                 _points[i].updateNow();
             }
-            gl.MatrixMode(gl.PROJECTION);
-            gl.Translatef(0, 0, 50f);
-            gl.MatrixMode(gl.MODELVIEW);
             if (++_frame >= _life)
             {
                 Active = false;

@@ -99,6 +99,8 @@ namespace ShootinGallery
             OpenGLES.gl.EnableClientState(gl.GL_COLOR_ARRAY);
 
             PhysiVals.loadIdentity();
+            // At the costumes' depth, inside the default view's near and far planes.
+            OpenGLES.gl.Translatef(0, 0, -50f);
 
             OpenGLES.gl.PointSize(_curPointSize);
 

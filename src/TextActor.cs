@@ -23,9 +23,11 @@ namespace ShootinGallery
         #region Members
 
         /// <summary>
-        /// Font pixels left between two glyphs, whose boxes are cut tight around them.
+        /// Font pixels left between two glyphs, whose boxes are cut tight around them. Kept small
+        /// so that the longest menu labels ("Get 1800 on 30sec Game" at scale 0.5, from x 112)
+        /// still end inside their 384-pixel bar.
         /// </summary>
-        private const int SPACING = 2;
+        private const int SPACING = 1;
 
         /// <summary>
         /// Font metrics in font pixels, taken from PhysiVals.chars on first use: the highest glyph
