@@ -89,5 +89,46 @@ namespace Shootin.Tests
             Assert.True(Settings.BGEnabled);
             Settings.FPSEnabled = false;
         }
+
+        [Fact]
+        public void TextIsSizedFromItsGlyphsAndJustifiedAboutItsPosition()
+        {
+            GameHost.Run(h =>
+            {
+                float a = PhysiVals.chars['A' - 32].Width, b = PhysiVals.chars['B' - 32].Width;
+                TextActor centred = new TextActor(new Vector2(240, 320), "AB\nA", 0.5f);
+                float line = centred.TextSize.Y / 2;
+                Assert.Equal((a + 1 + b) * 0.5f, centred.TextSize.X, 3);
+                Assert.Equal(line, new TextActor(new Vector2(0, 0), "A", 0.5f).TextSize.Y, 3);
+                Assert.Equal(new Vector2(-centred.TextSize.X / 2, -line), centred.getCostume()._textOffset);
+
+                TextActor left = new TextActor(new Vector2(112, 300), "AB", 1f, TextActor.HJustified.Left);
+                Assert.Equal(new Vector2(0, -line), left.getCostume()._textOffset);
+                TextActor right = new TextActor(new Vector2(480, 640), "AB", 1f, TextActor.HJustified.Right, TextActor.VJustified.Bottom);
+                Assert.Equal(new Vector2(-(a + 1 + b), -2 * line), right.getCostume()._textOffset);
+                right.SetText("A");
+                Assert.Equal(new Vector2(-a, -2 * line), right.getCostume()._textOffset);
+
+                right.updateNow();
+                Assert.Equal(480f, right.getCostume().X);
+                Assert.Equal(640f, right.getCostume().Y);
+            });
+        }
+
+        [Fact]
+        public void MovingTextRisesThenGoesInactive()
+        {
+            GameHost.Run(h =>
+            {
+                TextActor text = new TextActor(new Vector2(240, 320), "+8", 1f);
+                text.StartMove(-20, 10);
+                for (int i = 0; i < 9; i++) text.updateNow();
+                Assert.True(text.Active);
+                Assert.InRange(PhysiVals.toPixels(text.Body.Position.Y), 300f, 305f);
+                text.updateNow();
+                Assert.False(text.Active);
+                Assert.Equal(300f, PhysiVals.toPixels(text.Body.Position.Y), 3);
+            });
+        }
     }
 }
