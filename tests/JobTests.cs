@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -207,8 +208,7 @@ namespace Shootin.Tests
                 h.Frames(1);
                 h.FinishRound();
                 int score = h.Game.GetScore();
-                Assert.Equal("Score: " + score, h.Labels[0]);
-                Assert.Equal("#1: " + score, h.Labels[1]);
+                Assert.Equal(new[] { "Score: " + score, "#1: " + score, "#2: 0", "#3: 0" }, h.Labels.GetRange(0, 4));
                 Assert.Equal(new[] { score, 0, 0 }, Settings.TargetsHS30);
             });
         }
@@ -278,15 +278,20 @@ namespace Shootin.Tests
         public void HighScoresShowsTheBestAndSavesASnapshot()
         {
             Settings.TargetsHS30 = new[] { 123, 0, 0 };
+            Settings.TargetsHS60 = new[] { 456, 0, 0 };
+            Settings.TargetsHS180 = new[] { 789, 1, 0 };
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "WSGLScore.jpg");
-            if (File.Exists(file)) File.Delete(file);
+            DateTime start = DateTime.Now.AddSeconds(-1);
             GameHost.AtMenu(h =>
             {
                 h.TapItem("Other");
                 h.TapItem("High Scores"); h.Frames(1);
                 Assert.Equal("HighScores", h.State);
+                List<Actor> shown = (List<Actor>)GameHost.Get(GameHost.Get(h.Form, "highScores"), "drawnActors");
+                List<string> texts = shown.FindAll(a => a is TextActor).ConvertAll(a => (string)GameHost.Get(a, "_text"));
+                Assert.Equal(new[] { "30Sec: 123", "60Sec: 456", "180Sec: 789" }, texts);
                 h.Tap(52, 478); h.Frames(3);
-                Assert.True(File.Exists(file));
+                Assert.True(File.GetLastWriteTime(file) >= start);
                 h.Tap(52, 578); h.Frames(1);
                 Assert.Equal("Menu", h.State);
                 Assert.Equal(7, h.PageNumber);
