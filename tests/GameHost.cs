@@ -91,6 +91,15 @@ namespace Shootin.Tests
             get { return Game.drawnActors.FindAll(a => a is TargetActor).ConvertAll(a => (TargetActor)a); }
         }
 
+        /// <summary>From the main menu, starts a 30 second round of the Lite game.</summary>
+        public void StartRound()
+        {
+            TapItem("New Game");
+            TapItem("Target Shootin' Lite");
+            TapItem("30 Seconds");
+            ToRound();
+        }
+
         /// <summary>Steps frames until the round's fade has run and the round has begun.</summary>
         public void ToRound()
         {

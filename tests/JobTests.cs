@@ -192,10 +192,7 @@ namespace Shootin.Tests
             Settings.TargetsHS30 = new[] { 0, 0, 0 };
             GameHost.AtMenu(h =>
             {
-                h.TapItem("New Game");
-                h.TapItem("Target Shootin' Lite");
-                h.TapItem("30 Seconds");
-                h.ToRound();
+                h.StartRound();
                 Assert.Equal("Game", h.State);
                 h.TapAt(h.Targets[0]);
                 Assert.Equal(8, h.Game.GetScore());
@@ -218,10 +215,7 @@ namespace Shootin.Tests
         {
             GameHost.AtMenu(h =>
             {
-                h.TapItem("New Game");
-                h.TapItem("Target Shootin' Lite");
-                h.TapItem("30 Seconds");
-                h.ToRound();
+                h.StartRound();
                 System.Windows.Forms.Timer countdown = (System.Windows.Forms.Timer)GameHost.Get(h.Game, "_gameTimer");
                 h.Key(); h.Frames(1);
                 Assert.Equal("Pause", h.State);
@@ -242,10 +236,7 @@ namespace Shootin.Tests
         {
             GameHost.AtMenu(h =>
             {
-                h.TapItem("New Game");
-                h.TapItem("Target Shootin' Lite");
-                h.TapItem("30 Seconds");
-                h.ToRound();
+                h.StartRound();
                 h.FinishRound();
                 GameClass first = h.Game;
                 h.TapItem("Try Again");
