@@ -29,7 +29,7 @@ namespace ShootinGallery{
         public void setArbitraryStaticActorBox(Vector2 location, float width, float height, bool isStatic, float rotation,
                                                     float mass, float[] tex, float restitution){
             Costume ChaChunk = new Costume();
-            Body ChaBody = BodyFactory.Instance.CreateRectangleBody(PhysiVals.World,width,height,mass);
+            Body ChaBody = BodyFactory.Instance.CreateRectangleBody(PhysiVals.World,PhysiVals.toMeters(width),PhysiVals.toMeters(height),mass);
             ChaBody.Position = PhysiVals.toMeters(location);
             ChaBody.IsStatic = isStatic;
             // Collision outline in meters around the body center, wound top-left, top-right,

@@ -66,7 +66,7 @@ namespace ShootinGallery
             relX = relativeX;
             relY = relativeY;
 
-            setArtActor(new Vector2(position.X + PhysiVals.toMeters(relX), position.Y + PhysiVals.toMeters(relY)), imageShape, tex);
+            setArtActor(new Vector2(PhysiVals.toPixels(position.X) + relX, PhysiVals.toPixels(position.Y) + relY), imageShape, tex);
         }
 
         public void updateShotPos(Vector2 parentPos)

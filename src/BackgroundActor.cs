@@ -29,7 +29,7 @@ namespace ShootinGallery
             verts.Add(PhysiVals.toMeters(new Vector2(-240, 320)));
             Body b = BodyFactory.Instance.CreatePolygonBody(verts, 1);
             b.IsStatic = true;
-            b.Position = new Vector2(240, 320);
+            b.Position = PhysiVals.toMeters(new Vector2(240, 320));
 
             Costume cos = new Costume();
             Geom g = PhysiVals.defaultGeom;

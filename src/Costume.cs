@@ -203,10 +203,12 @@ namespace ShootinGallery
                     0,0
                 };
                 fixed (float* p = &tmp[0])
+                {
                     OpenGLES.gl.VertexPointer(2, OpenGLES.gl.FLOAT, 0, (IntPtr)p);
-                OpenGLES.gl.Color4f(1, 0, 0, 1);
-                OpenGLES.gl.PointSize(5);
-                OpenGLES.gl.DrawArrays(OpenGLES.gl.POINTS, 0, 1);
+                    OpenGLES.gl.Color4f(1, 0, 0, 1);
+                    OpenGLES.gl.PointSize(5);
+                    OpenGLES.gl.DrawArrays(OpenGLES.gl.POINTS, 0, 1);
+                }
 
                 OpenGLES.gl.EnableClientState(OpenGLES.gl.TEXTURE_COORD_ARRAY);
                 OpenGLES.gl.Enable(OpenGLES.gl.BLEND);
@@ -229,8 +231,8 @@ namespace ShootinGallery
                 {
                     OpenGLES.gl.TexCoordPointer(2, OpenGLES.gl.FLOAT, 0, (IntPtr)p);
                     OpenGLES.gl.VertexPointer(3, OpenGLES.gl.FLOAT, 0, (IntPtr)q);
+                    OpenGLES.gl.DrawArrays(OpenGLES.gl.TRIANGLE_STRIP, 0, frames[Curframe].Shape.Length / 3);
                 }
-                OpenGLES.gl.DrawArrays(OpenGLES.gl.TRIANGLE_STRIP, 0, frames[Curframe].Shape.Length / 3);
             }
         }
         private unsafe void ActualDraw(float[] Tex, float[] Img)
@@ -241,8 +243,8 @@ namespace ShootinGallery
                 {
                     OpenGLES.gl.TexCoordPointer(2, OpenGLES.gl.FLOAT, 0, (IntPtr)p);
                     OpenGLES.gl.VertexPointer(3, OpenGLES.gl.FLOAT, 0, (IntPtr)q);
+                    OpenGLES.gl.DrawArrays(OpenGLES.gl.TRIANGLE_STRIP, 0, Img.Length / 3);
                 }
-                OpenGLES.gl.DrawArrays(OpenGLES.gl.TRIANGLE_STRIP, 0, Img.Length / 3);
             }
         }
         /// <summary>

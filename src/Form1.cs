@@ -160,7 +160,7 @@ namespace ShootinGallery
 
             // Ratio between the 480-wide design and the client width. A 240×320 client gives scale
             // 2, WIDTH 240, HEIGHT 320 and CENTER (120, 160).
-            scale = 480 / this.ClientSize.Width;
+            scale = 480f / this.ClientSize.Width;
             WIDTH = (int)(480 / scale);
             HEIGHT = (int)(640 / scale);
             CENTER = new Point(WIDTH / 2, HEIGHT / 2);
@@ -846,12 +846,13 @@ namespace ShootinGallery
                 }
             })));
 
-            // Clears stored scores and rebuilds the time page so its locks reflect the empty
-            // tables. A FadeActor added to drawnActors runs on its own.
+            // Clears stored scores and, in the main menu, rebuilds the time page so its locks
+            // reflect the empty tables. A FadeActor added to drawnActors runs on its own.
             gameOptionsPage.AddItem(new Item("Reset All Scores!", Item.Icons.Exclamation, new Item.actionDelegate(delegate(Item i)
             {
                 Settings.ResetScores();
-                menu.SetPage((int)MAINMENUSTATE.TimeMenu1, CreateTimePage(1, true));
+                if (redoTimes)
+                    menu.SetPage((int)MAINMENUSTATE.TimeMenu1, CreateTimePage(1, true));
                 drawnActors.Add(new FadeActor(5, false));
             })));
 
@@ -1444,7 +1445,7 @@ namespace ShootinGallery
 
             try
             {
-                bmp.Save(path + ".jpg", ImageFormat.Png);
+                bmp.Save(path + ".jpg", ImageFormat.Jpeg);
                 loc = path + ".jpg";
             }
             catch (Exception)

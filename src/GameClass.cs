@@ -48,6 +48,7 @@ namespace ShootinGallery {
 		}
 
 		public virtual void Close() {
+			_gameTimer.Dispose();
 			PhysiVals.World.Gravity = _oldGravity;
 		}
 
@@ -118,8 +119,8 @@ namespace ShootinGallery {
 
 		protected virtual void _gameTimer_Tick(object sender, EventArgs e) {
 			secondsLeft--;
-			// The count stops at zero. Pause and Unpause only toggle the timer and leave the count
-			// as it is.
+			// The count stops at zero. Pause and Unpause only toggle the timer, Unpause only while
+			// time is left, and leave the count as it is.
 			if (secondsLeft == 0) {
 				_gameTimer.Enabled = false;
 			}
@@ -131,7 +132,7 @@ namespace ShootinGallery {
 			_gameTimer.Enabled = false;
 		}
 		public void Unpause() {
-			_gameTimer.Enabled = true;
+			_gameTimer.Enabled = secondsLeft > 0;
 		}
 
 

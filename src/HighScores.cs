@@ -209,6 +209,10 @@ namespace ShootinGallery
                 drawnActors[i].RemoveFromGame();
                 drawnActors.RemoveAt(i);
             }
+            cameraActor.RemoveFromGame();
+            returnActor.RemoveFromGame();
+            torratoActor.RemoveFromGame();
+            shootinActor.RemoveFromGame();
 
             if (snapBG != null)
             {

@@ -75,7 +75,7 @@ namespace ShootinGallery{
             // Counts every actor, the menu actor included, so a log is added only when at most one
             // actor remains.
             if (secondsLeft > 0 && drawnActors.Count < 2){
-                LogActor log = new LogActor();
+                LogActor log = new LogActor(AddPoints);
                 log.setLogActor(PhysiVals.toMeters(new Vector2(240,-100)),1.0f,new Vector2(0,0));
                 drawnActors.Add(log);
             }

@@ -24,7 +24,7 @@ namespace ShootinGallery
             FarseerGames.FarseerPhysics.Collisions.Geom gemm =
                 FarseerGames.FarseerPhysics.Factories.GeomFactory.Instance.CreateSATPolygonGeom(
                 PhysiVals.World, boddy,
-                new FarseerGames.FarseerPhysics.Collisions.Vertices(Shapes.createCircle(16,8)),1)[0];
+                new FarseerGames.FarseerPhysics.Collisions.Vertices(Shapes.createCircle(16*_scale,8)),1)[0];
             gemm.RestitutionCoefficient = 0.5f;
             gemm.FrictionCoefficient = 0.5f;
             // Only collisions are hooked up, so OnSeparation below is never called from here.

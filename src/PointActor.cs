@@ -56,6 +56,7 @@ namespace ShootinGallery
             _point = new float[] { point.X, point.Y };
             _liveFrames = liveFrames;
             _pointSize = pointSize;
+            _curPointSize = pointSize;
             _color = color;
         }
 
@@ -112,11 +113,11 @@ namespace ShootinGallery
                     {
                         OpenGLES.gl.VertexPointer(2, gl.GL_FLOAT, 0, (IntPtr)v);
                         OpenGLES.gl.ColorPointer(4, gl.GL_FLOAT, 0, (IntPtr)c);
+                        // Two floats per vertex, so this draws one point.
+                        OpenGLES.gl.DrawArrays(gl.GL_POINTS, 0, _point.Length/2);
                     }
                 }
             }
-            // Two floats per vertex, so this draws one point.
-            OpenGLES.gl.DrawArrays(gl.GL_POINTS, 0, _point.Length/2);
 
             OpenGLES.gl.DisableClientState(gl.GL_COLOR_ARRAY);
             OpenGLES.gl.Enable(gl.GL_LIGHTING);

@@ -32,6 +32,8 @@ namespace ShootinGallery {
 		private byte[] m_soundBytes;
 		//The path to the soundfile, when SmallSound is created from path
 		private string m_fileName;
+		//The bytes of the clip playing now stay pinned, since PlaySound reads them after it returns
+		private static GCHandle s_playing;
 
 
 		//	Construct	the	sound	to	be	played	from	a path
@@ -58,8 +60,13 @@ namespace ShootinGallery {
 			// at once and a later Play replaces the sound that is playing.
 			if (m_fileName != null)
 				WCE_PlaySound(m_fileName, IntPtr.Zero, (int)Flags.SND_FILENAME | (int)Flags.SND_ASYNC);
-			else
+			else {
+				GCHandle previous = s_playing;
+				s_playing = GCHandle.Alloc(m_soundBytes, GCHandleType.Pinned);
 				WCE_PlaySoundBytes(m_soundBytes, IntPtr.Zero, (int)Flags.SND_MEMORY | (int)Flags.SND_ASYNC);
+				// The new clip has replaced the one before, which may now move.
+				if (previous.IsAllocated) previous.Free();
+			}
 		}
 
 		//Stop all sounds. Since this SmallSound doesn't loop you could actually

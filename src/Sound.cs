@@ -79,7 +79,8 @@ namespace ShootinGallery {
 		/// Failures, such as a file still in use, are ignored.
 		/// </summary>
 		public static void ClearSounds() {
-			SndStop(SND_SCOPE_PROCESS, IntPtr.Zero);
+			if(musicBroken == false)
+				SndStop(SND_SCOPE_PROCESS, IntPtr.Zero);
 			try {
 				string[] fileNames = Directory.GetFiles(StartupPath, "*.mp3");
 				foreach(string f in fileNames) File.Delete(f);

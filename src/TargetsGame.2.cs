@@ -77,6 +77,7 @@ namespace ShootinGallery
                     // -30].
                     tar1.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1.3f,
                         new Vector2(PhysiVals.rand.Next(0, 40) - 20, -PhysiVals.rand.Next(30, 35)), false, false);
+                    tar1.IsBonus = true;
                     this.drawnActors.Add(tar1);
 
                     if (this.secondsLeft <= 10)// There will be two bonuses at the end
@@ -87,6 +88,7 @@ namespace ShootinGallery
                             tar1 = new TargetActor(AddPoints);
                             tar1.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1.3f,
                                 new Vector2(PhysiVals.rand.Next(0, 40) - 20, -PhysiVals.rand.Next(30, 35)), false, false);
+                            tar1.IsBonus = true;
                             this.drawnActors.Add(tar1);
                         }
                     }

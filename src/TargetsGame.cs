@@ -53,7 +53,7 @@ namespace ShootinGallery
             Costume costume = new Costume();
             FarseerGames.FarseerPhysics.Collisions.Geom gemm =
                 FarseerGames.FarseerPhysics.Factories.GeomFactory.Instance.
-                    CreateCircleGeom(PhysiVals.World, boddy,PhysiVals.toMeters(64), 12);
+                    CreateCircleGeom(PhysiVals.World, boddy,PhysiVals.toMeters(64*scale), 12);
             // Both tags point back here so that a geom found by World.Collide can be turned back
             // into this target.
             boddy.Tag = this;

@@ -194,6 +194,11 @@ namespace Shootin.Tests
             {
                 h.StartRound();
                 Assert.Equal("Game", h.State);
+                // Outside the outer ring of the 0.8 target (51.2 px) is a miss, not a hit.
+                TargetActor first = h.Targets[0];
+                h.Tap(PhysiVals.toPixels(first.Body.Position.X) + 56, PhysiVals.toPixels(first.Body.Position.Y));
+                Assert.True(first.Active);
+                Assert.Equal(0, h.Game.GetScore());
                 h.TapAt(h.Targets[0]);
                 Assert.Equal(8, h.Game.GetScore());
                 h.Frames(2);
@@ -224,6 +229,13 @@ namespace Shootin.Tests
                 Assert.Equal("Game", h.State);
                 Assert.True(countdown.Enabled);
                 h.Key(); h.Frames(1);
+                Settings.TargetsHS30 = new[] { 5, 0, 0 };
+                h.TapItem("Options");
+                h.TapItem("Game Options");
+                h.TapItem("Reset All Scores");
+                Assert.Equal(new[] { 0, 0, 0 }, Settings.TargetsHS30);
+                h.TapItem("Back");
+                h.TapItem("Back");
                 h.TapItem("Main Menu"); h.Frames(1);
                 Assert.Equal("Menu", h.State);
                 Assert.Empty(h.Game.drawnActors);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Reflection;
 using FarseerGames.FarseerPhysics.Mathematics;
 using ShootinGallery;
@@ -59,10 +60,62 @@ namespace Shootin.Tests
                     target.Click(290, 320), target.Click(240, 390) };
                 Assert.Equal(new[] { 8, 4, 2, 1, 0 }, points);
                 Assert.Equal(new uint[] { 0xFFFCE94F, 0xFFEF2929, 0xFF729FCF, 0xFF2E3436, 0 }, colours);
+                List<Actor> shots = (List<Actor>)GameHost.Get(target, "_shots");
+                Assert.Equal(new Vector2(260, 320), PhysiVals.toPixels(shots[1].Body.Position));
                 target.Active = false;
                 Assert.Equal(0u, target.Click(240, 320));
                 Assert.Equal(5, points.Count);
             });
+        }
+
+        [Fact]
+        public void TwoHitsMaking144BringTwoBonusTargetsInTheLastTenSeconds()
+        {
+            GameHost.Run(h =>
+            {
+                TargetsGame game = new TargetsGame(5);
+                game.StartGame();
+                // Taps on the wall raise the multiplier to 9, so each bullseye scores 72.
+                for (int i = 0; i < 8; i++) game.Click(10, 320);
+                for (int i = 0; i < 2; i++)
+                {
+                    game.Update();
+                    game.Click(240, 700);
+                }
+                game.Update();
+                Assert.Equal(2, game.drawnActors.FindAll(a => a is TargetActor && ((TargetActor)a).IsBonus).Count);
+                game.Close();
+            });
+        }
+
+        [Fact]
+        public void ALogAddedDuringTheRoundScoresWhenItDropsOff()
+        {
+            GameHost.Run(h =>
+            {
+                LogsGame game = new LogsGame(30);
+                game.StartGame();
+                game.drawnActors.Find(a => a is LogActor).Active = false;
+                game.Update();
+                game.Update();
+                LogActor log = (LogActor)game.drawnActors.Find(a => a is LogActor);
+                log.Body.Position = PhysiVals.toMeters(new Vector2(240, Form1.HEIGHT + 60));
+                game.Update();
+                Assert.Equal(1, game.GetScore());
+                game.Close();
+            });
+        }
+
+        [Fact]
+        public void ClearingSoundsWithoutTheMusicLibraryStillDeletesTheClips()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "shootin-sounds");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "clip.mp3"), "");
+            Sound.StartupPath = dir;
+            Sound.TestMusic();
+            Sound.ClearSounds();
+            Assert.Empty(Directory.GetFiles(dir, "*.mp3"));
         }
 
         [Fact]
