@@ -28,10 +28,10 @@ namespace ShootinGallery{
         }
         public void setArbitraryStaticActorBox(Vector2 location, float width, float height, bool isStatic, float rotation,
                                                     float mass, float[] tex, float restitution){
-            Costume ChaChunk = new Costume();
-            Body ChaBody = BodyFactory.Instance.CreateRectangleBody(PhysiVals.World,PhysiVals.toMeters(width),PhysiVals.toMeters(height),mass);
-            ChaBody.Position = PhysiVals.toMeters(location);
-            ChaBody.IsStatic = isStatic;
+            Costume costume = new Costume();
+            Body body = BodyFactory.Instance.CreateRectangleBody(PhysiVals.World,PhysiVals.toMeters(width),PhysiVals.toMeters(height),mass);
+            body.Position = PhysiVals.toMeters(location);
+            body.IsStatic = isStatic;
             // Collision outline in meters around the body center, wound top-left, top-right,
             // bottom-right, bottom-left.
             Vertices vert = new Vertices();
@@ -40,14 +40,14 @@ namespace ShootinGallery{
             vert.Add(PhysiVals.toMeters(new Vector2(width/2,height/2)));
             vert.Add(PhysiVals.toMeters(new Vector2(-width/2,height/2)));
 
-            Geom rgeom = GeomFactory.Instance.CreateSATPolygonGeom(PhysiVals.World,ChaBody,
+            Geom rgeom = GeomFactory.Instance.CreateSATPolygonGeom(PhysiVals.World,body,
                                                        vert
                                                        ,1)[0];
             rgeom.RestitutionCoefficient = restitution;
             // Friction is always 0.5; only restitution is chosen by the caller.
             rgeom.FrictionCoefficient = 0.5f;
 
-            ChaBody.Tag = this;
+            body.Tag = this;
             rgeom.Tag = this;
 
             // The draw shape stays in pixels in strip corner order. With tex null the frame
@@ -64,11 +64,11 @@ namespace ShootinGallery{
                             tex
                             );
             // The debug outline is drawn from the geometry's own local vertices.
-            ChaChunk.Verts = rgeom.LocalVertices;
-            ChaChunk.DrawDebug = true;
-            ChaChunk.addFrame(frame);
+            costume.Verts = rgeom.LocalVertices;
+            costume.DrawDebug = true;
+            costume.addFrame(frame);
 
-            setActor(ChaBody,ChaChunk,rgeom);
+            setActor(body,costume,rgeom);
         }
 
     }

@@ -1433,13 +1433,13 @@ namespace ShootinGallery
         {
             string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "WSGLScore");
 
-            Rectangle screenshotTaker = this.Bounds;
+            Rectangle bounds = this.Bounds;
             Graphics graph = this.CreateGraphics();
-            Bitmap bmp = new Bitmap(screenshotTaker.Width, screenshotTaker.Height);
+            Bitmap bmp = new Bitmap(bounds.Width, bounds.Height);
             Graphics newGraph = Graphics.FromImage(bmp);
 
-            BitBlt(newGraph.GetHdc(), 0, 0, screenshotTaker.Width, screenshotTaker.Height,
-                    graph.GetHdc(), screenshotTaker.Left, screenshotTaker.Top, SRCCOPY);
+            BitBlt(newGraph.GetHdc(), 0, 0, bounds.Width, bounds.Height,
+                    graph.GetHdc(), bounds.Left, bounds.Top, SRCCOPY);
 
             string loc;
 

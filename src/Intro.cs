@@ -37,13 +37,13 @@ namespace ShootinGallery {
     int _frameNum = 0;
     public void Update() {
       _frameNum++;
-      float rippedFromDebug = shootinGalleryActor.getBody().Position.Y;
+      float logoY = shootinGalleryActor.getBody().Position.Y;
       // Below 320 pixels down the logo is pushed up, and above 150 it is pushed down, so it bobs
       // between the two.
-      if(rippedFromDebug > PhysiVals.toMeters(320)){
+      if(logoY > PhysiVals.toMeters(320)){
         shootinGalleryActor.getBody().ApplyForce(new Vector2(0, -25));
       }
-      else if(rippedFromDebug < PhysiVals.toMeters(150)){
+      else if(logoY < PhysiVals.toMeters(150)){
         shootinGalleryActor.getBody().ApplyForce(new Vector2(0, 25));
       }
       // After 100 frames, draws of 91 to 99 give about a 9% chance per frame of a fake tap. The

@@ -45,12 +45,12 @@ namespace ShootinGallery{
         }
 
         public override void StartGame(){
-            ArtActor aChunk = new ArtActor();
-            aChunk.setMenuActor(new Vector2(240,31));
+            ArtActor menuActor = new ArtActor();
+            menuActor.setMenuActor(new Vector2(240,31));
             // Sorting is ascending by order, so this draws after order-0 actors and before
             // FadeActor at 20.
-            aChunk.order = 10;
-            drawnActors.Add(aChunk);
+            menuActor.order = 10;
+            drawnActors.Add(menuActor);
 
             BigLog = new LogActor(AddPoints);
             BigLog.setLogActor(PhysiVals.toMeters(new Vector2(240,-10)),1.0f,new Vector2(0,0));

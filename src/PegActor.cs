@@ -16,29 +16,29 @@ namespace ShootinGallery
         public void setPegActor(FarseerGames.FarseerPhysics.Mathematics.Vector2 location,float scale)
         {
             _scale = scale;
-            FarseerGames.FarseerPhysics.Dynamics.Body boddy =
+            FarseerGames.FarseerPhysics.Dynamics.Body body =
                             FarseerGames.FarseerPhysics.Factories.BodyFactory.Instance.
                                 CreateCircleBody(PhysiVals.World, 16*_scale, 1);
-            boddy.Position = PhysiVals.toMeters(location);
-            boddy.IsStatic = true;
-            FarseerGames.FarseerPhysics.Collisions.Geom gemm =
+            body.Position = PhysiVals.toMeters(location);
+            body.IsStatic = true;
+            FarseerGames.FarseerPhysics.Collisions.Geom geom =
                 FarseerGames.FarseerPhysics.Factories.GeomFactory.Instance.CreateSATPolygonGeom(
-                PhysiVals.World, boddy,
+                PhysiVals.World, body,
                 new FarseerGames.FarseerPhysics.Collisions.Vertices(Shapes.createCircle(16*_scale,8)),1)[0];
-            gemm.RestitutionCoefficient = 0.5f;
-            gemm.FrictionCoefficient = 0.5f;
+            geom.RestitutionCoefficient = 0.5f;
+            geom.FrictionCoefficient = 0.5f;
             // Only collisions are hooked up, so OnSeparation below is never called from here.
-            gemm.OnCollision += new
+            geom.OnCollision += new
                 FarseerGames.FarseerPhysics.Collisions.CollisionEventHandler(OnCollision);
-            boddy.Tag = this;
-            gemm.Tag = this;
+            body.Tag = this;
+            geom.Tag = this;
 
             Frame frame = new Frame();
             frame.setFrame(Actor.getImageShapeArray(8, 8, 48, 48), Actor.getTexArray(5, 10, 3, 3));
 
-            Costume cost = new Costume();
-            cost.addFrame(frame);
-            setActor(boddy, cost, gemm);
+            Costume costume = new Costume();
+            costume.addFrame(frame);
+            setActor(body, costume, geom);
         }
         private void OnSeparation(
             FarseerGames.FarseerPhysics.Collisions.Geom geom1,

@@ -44,26 +44,26 @@ namespace ShootinGallery
             FarseerGames.FarseerPhysics.Collisions.Vertices verts = new FarseerGames.FarseerPhysics.Collisions.Vertices(
                     Shapes.createCircle(64*scale,(int)(8*scale)));
             _scale = scale;
-            FarseerGames.FarseerPhysics.Dynamics.Body boddy =
+            FarseerGames.FarseerPhysics.Dynamics.Body body =
                             FarseerGames.FarseerPhysics.Factories.BodyFactory.Instance.
                                 CreateCircleBody(PhysiVals.World, 32*4*scale, 1 * scale);
-            boddy.Position = location;
-            boddy.LinearVelocity = initVel;
-            boddy.IsStatic = isStatic;
+            body.Position = location;
+            body.LinearVelocity = initVel;
+            body.IsStatic = isStatic;
             Costume costume = new Costume();
-            FarseerGames.FarseerPhysics.Collisions.Geom gemm =
+            FarseerGames.FarseerPhysics.Collisions.Geom geom =
                 FarseerGames.FarseerPhysics.Factories.GeomFactory.Instance.
-                    CreateCircleGeom(PhysiVals.World, boddy,PhysiVals.toMeters(64*scale), 12);
+                    CreateCircleGeom(PhysiVals.World, body,PhysiVals.toMeters(64*scale), 12);
             // Both tags point back here so that a geom found by World.Collide can be turned back
             // into this target.
-            boddy.Tag = this;
-            gemm.Tag = this;
-            gemm.RestitutionCoefficient = 0.7f;
+            body.Tag = this;
+            geom.Tag = this;
+            geom.RestitutionCoefficient = 0.7f;
             // The image is 128*scale pixels square, so the outer scoring ring (64*scale) reaches
             // its edge.
             float[] imgRect = Actor.getImageShapeArray(0,0,32*4*scale,32*4*scale);
             costume.addFrame(new Frame(imgRect,Actor.getTexArray(0,0,8,8)));
-            setActor(boddy,costume, gemm);
+            setActor(body,costume, geom);
         }
 
         protected override void childSpecificDrawing()
@@ -121,14 +121,14 @@ namespace ShootinGallery
                 return 0;
             int pts = 0;
             float rad = 5f;
-            int xx = x - (int)PhysiVals.toPixels(Body.Position.X);
-            int yy = y - (int)PhysiVals.toPixels(Body.Position.Y);
+            int relativeX = x - (int)PhysiVals.toPixels(Body.Position.X);
+            int relativeY = y - (int)PhysiVals.toPixels(Body.Position.Y);
             // The oldest mark is dropped before the new one is added, so no more than 7 shot marks
             // are ever kept.
             if (_shots.Count > 6)
                 _shots.RemoveAt(0);
             ArtActor shot = new ArtActor();
-            shot.setShotActor(xx,yy,Body.Position,rad, -1);
+            shot.setShotActor(relativeX,relativeY,Body.Position,rad, -1);
             _shots.Add(shot);
             Sounds.Shotgun1();
 
@@ -137,7 +137,7 @@ namespace ShootinGallery
             uint color = 0;
             if (_addPoints != null)
             {
-                float length = new FarseerGames.FarseerPhysics.Mathematics.Vector2(xx, yy).Length();
+                float length = new FarseerGames.FarseerPhysics.Mathematics.Vector2(relativeX, relativeY).Length();
                 if (length < 16 * _scale)
                 {
                     pts = 8;

@@ -33,10 +33,10 @@ namespace ShootinGallery
 
         public override void StartGame()
         {
-            ArtActor menuC = new ArtActor();
-            menuC.setMenuActor(new FarseerGames.FarseerPhysics.Mathematics.Vector2(240, 31));
-            menuC.order = 10;
-            drawnActors.Add(menuC);
+            ArtActor menuActor = new ArtActor();
+            menuActor.setMenuActor(new FarseerGames.FarseerPhysics.Mathematics.Vector2(240, 31));
+            menuActor.order = 10;
+            drawnActors.Add(menuActor);
 
             makeWalls();
         }
@@ -102,11 +102,11 @@ namespace ShootinGallery
                     }
 				}
 			}
-            for (int actors = 0; actors < drawnActors.Count; actors++)
+            for (int i = 0; i < drawnActors.Count; i++)
             {
-                if (drawnActors[actors] is TargetActor)
+                if (drawnActors[i] is TargetActor)
                 {
-                    TargetActor targetA = (drawnActors[actors] as TargetActor);
+                    TargetActor targetA = (drawnActors[i] as TargetActor);
                     // Targets that fall below 700 pixels are marked inactive and then removed in
                     // this same pass.
                     if (PhysiVals.toPixels(targetA.Body.Position.Y) > 700)
@@ -114,11 +114,11 @@ namespace ShootinGallery
                         targetA.Active = false;
                     }
                 }
-                if (!drawnActors[actors].Active)
+                if (!drawnActors[i].Active)
                 {
-                    drawnActors[actors].RemoveFromGame();
-                    drawnActors.RemoveAt(actors);
-                    actors--;
+                    drawnActors[i].RemoveFromGame();
+                    drawnActors.RemoveAt(i);
+                    i--;
                 }
             }
 

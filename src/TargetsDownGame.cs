@@ -123,10 +123,10 @@ namespace ShootinGallery {
 					tempTarg.Active = false;
 					if (col == 0) //didn't click on target, dude
 						return;
-					TextActor plusFiveText = new TextActor(PhysiVals.toPixels(tempTarg.Body.Position),
+					TextActor pointsText = new TextActor(PhysiVals.toPixels(tempTarg.Body.Position),
 						"+" + (tempTarg.LastPoints * _multiplier).ToString(), 1.0f);
-					plusFiveText.StartMove(-20, 10);
-					drawnActors.Add(plusFiveText);
+					pointsText.StartMove(-20, 10);
+					drawnActors.Add(pointsText);
 					if (Settings.ParticlesEnabled) {
 						ParticleActor ps = new ParticleActor();
 						ps.InitBigExplode(PhysiVals.toPixels(tempTarg.Body.Position), PhysiVals.toPixels(tempTarg.Body.LinearVelocity), col);

@@ -27,10 +27,10 @@ namespace ShootinGallery
             ceiling.setArbitraryStaticActorBox(new Vector2(240, 16), 480, 32, true, 0);
         }
         public override void StartGame() {
-            ArtActor gm = new ArtActor();
-            gm.setMenuActor(new Vector2(240, 31));
-            gm.order = 10;
-            this.drawnActors.Add(gm);
+            ArtActor menuActor = new ArtActor();
+            menuActor.setMenuActor(new Vector2(240, 31));
+            menuActor.order = 10;
+            this.drawnActors.Add(menuActor);
             makeWalls();
         }
         ArbitraryStaticActor leftWall, rightWall, ceiling;
@@ -59,37 +59,37 @@ namespace ShootinGallery
                 // one added per update.
                 if (nts < 2)
                 {
-                    TargetActor tar1 = new TargetActor(AddPoints);
+                    TargetActor target = new TargetActor(AddPoints);
                     // Spawns at y 700, just at the removal line. The test there is "> 700", so a
                     // new target is not removed at once. Velocity x is in [-20, 19] and y in [-34,
                     // -20], since Next excludes its upper bound.
-                    tar1.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1, 
+                    target.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1, 
                         new Vector2(PhysiVals.rand.Next(0,40)-20, -PhysiVals.rand.Next(20, 35)),false, false);
-                    this.drawnActors.Add(tar1);
+                    this.drawnActors.Add(target);
                 }
                 // make a target if they got the bonus (at 144)
                 if (_bonusTarget)
                 {
                     // Cleared first so that one qualifying hit yields one extra target.
                     _bonusTarget = false;
-                    TargetActor tar1 = new TargetActor(AddPoints);
+                    TargetActor target = new TargetActor(AddPoints);
                     // Bonus target is larger (1.3) and launched harder, with y velocity in [-34,
                     // -30].
-                    tar1.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1.3f,
+                    target.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1.3f,
                         new Vector2(PhysiVals.rand.Next(0, 40) - 20, -PhysiVals.rand.Next(30, 35)), false, false);
-                    tar1.IsBonus = true;
-                    this.drawnActors.Add(tar1);
+                    target.IsBonus = true;
+                    this.drawnActors.Add(target);
 
                     if (this.secondsLeft <= 10)// There will be two bonuses at the end
                     {
                         int nbts = drawnActors.FindAll(delegate(Actor t) { if (t is TargetActor && ((TargetActor)t).IsBonus) return true; return false; }).Count;
                         if (nbts < 2)
                         {
-                            tar1 = new TargetActor(AddPoints);
-                            tar1.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1.3f,
+                            target = new TargetActor(AddPoints);
+                            target.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1.3f,
                                 new Vector2(PhysiVals.rand.Next(0, 40) - 20, -PhysiVals.rand.Next(30, 35)), false, false);
-                            tar1.IsBonus = true;
-                            this.drawnActors.Add(tar1);
+                            target.IsBonus = true;
+                            this.drawnActors.Add(target);
                         }
                     }
                 }
