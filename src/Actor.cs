@@ -120,14 +120,14 @@ namespace ShootinGallery{
         public static float[] getTexArray(float tlx, float tly, float w, float h, bool times16){
             float times16mult = times16 ? 16.0f : 1.0f;
             return new float[8]{
-                    (float)(tlx*times16mult) / PhysiVals.MyTexture.Width,
-                    (float)(tly*times16mult) / PhysiVals.MyTexture.Height,
-                    (float)((tlx+w)*times16mult) / PhysiVals.MyTexture.Width,
-                    (float)(tly*times16mult) / PhysiVals.MyTexture.Height,
-                    (float)(tlx*times16mult) / PhysiVals.MyTexture.Width,
-                    (float)((tly+h)*times16mult) / PhysiVals.MyTexture.Height,
-                    (float)((tlx+w)*times16mult) / PhysiVals.MyTexture.Width,
-                    (float)((tly+h)*times16mult) / PhysiVals.MyTexture.Height
+                    tlx*times16mult / PhysiVals.MyTexture.Width,
+                    tly*times16mult / PhysiVals.MyTexture.Height,
+                    (tlx+w)*times16mult / PhysiVals.MyTexture.Width,
+                    tly*times16mult / PhysiVals.MyTexture.Height,
+                    tlx*times16mult / PhysiVals.MyTexture.Width,
+                    (tly+h)*times16mult / PhysiVals.MyTexture.Height,
+                    (tlx+w)*times16mult / PhysiVals.MyTexture.Width,
+                    (tly+h)*times16mult / PhysiVals.MyTexture.Height
                 };
         }
 

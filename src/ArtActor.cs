@@ -37,10 +37,8 @@ namespace ShootinGallery
             float[] tex;
             // A 64x64 pixel quad centred on the origin, multiplied by scale; a scale of 0.5 gives
             // 32x32.
-            float[] imageShapeModel = new float[]{-32.0f * scale, -32.0f * scale, 0.0f, 32.0f * scale, -32.0f * scale, 0.0f,
+            imageShape = new float[]{-32.0f * scale, -32.0f * scale, 0.0f, 32.0f * scale, -32.0f * scale, 0.0f,
 		        -32.0f * scale, 32.0f * scale, 0.0f, 32.0f * scale, 32.0f * scale, 0.0f};
-
-            imageShape = imageShapeModel;
             tex = getTexArray(0, 8, 4, 4);
             _liveFrames = liveFrames;
 

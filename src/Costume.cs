@@ -49,14 +49,13 @@ namespace ShootinGallery
         {
             set
             {
-                FarseerGames.FarseerPhysics.Collisions.Vertices verts = value;
                 // Flattened to x,y pairs in pixels for the debug outline. For example, 8 vertices
                 // become 16 floats.
-                _verts = new float[verts.Count * 2];
-                for (int i = 0; i < verts.Count; i++)
+                _verts = new float[value.Count * 2];
+                for (int i = 0; i < value.Count; i++)
                 {
-                    _verts[i * 2] = PhysiVals.toPixels(verts[i].X);
-                    _verts[i * 2 + 1] = PhysiVals.toPixels( verts[i].Y);
+                    _verts[i * 2] = PhysiVals.toPixels(value[i].X);
+                    _verts[i * 2 + 1] = PhysiVals.toPixels(value[i].Y);
                 }
             }
         }

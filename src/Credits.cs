@@ -28,7 +28,7 @@ namespace ShootinGallery{
             // RemoveCeiling follows an AddCeiling, since it dereferences the field.
             switch (_frameNum){
                 case 1:
-                    AddCeiling(240+0);
+                    AddCeiling(240);
                     AddText("Credits",1.5f,1);
                     break;
                 case 100:
@@ -38,7 +38,7 @@ namespace ShootinGallery{
                     AddText("GRAPHICS:",1,20);
                     break;
                 case 150:
-                    AddCeiling(240+0);
+                    AddCeiling(240);
                     AddText("Dana Merrow",1,10);
                     break;
                 case 250:
@@ -48,7 +48,7 @@ namespace ShootinGallery{
                     AddText("MUSIC:",1,20);
                     break;
                 case 300:
-                    AddCeiling(240+0);
+                    AddCeiling(240);
                     AddText("Velvet Static",1,5);
                     break;
                 case 350:

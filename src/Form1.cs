@@ -422,7 +422,7 @@ namespace ShootinGallery
         /// returns null and is ignored.
         /// </summary>
         public void gameClick(int x, int y) {
-            Geom g = PhysiVals.World.Collide(PhysiVals.toMeters((float)x), PhysiVals.toMeters((float)y)); 
+            Geom g = PhysiVals.World.Collide(PhysiVals.toMeters(x), PhysiVals.toMeters(y)); 
             if(g != null && g.Tag is LogActor) {
                 LogActor a = (LogActor)g.Tag;
                 a.Split();
@@ -1296,8 +1296,8 @@ namespace ShootinGallery
             // Converts the touch point into the 480×640 design space. On a 240×320 client, a tap
             // at (120, 160) becomes (240, 320). Menus and the game get truncated ints, and the
             // high-score screen gets these floats.
-            float x = ((float)e.X) / ((float)(this.ClientSize.Width / 480.0f));
-            float y = ((float)e.Y) / ((float)(this.ClientSize.Height / 640.0f));
+            float x = e.X / (this.ClientSize.Width / 480.0f);
+            float y = e.Y / (this.ClientSize.Height / 640.0f);
 
             // Routes a tap by state. States not listed here ignore taps.
             if (_state == STATE.Menu || _state == STATE.Pause || _state == STATE.Score)    // Menu State

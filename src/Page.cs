@@ -42,7 +42,7 @@ namespace ShootinGallery
         /// </summary>
         public float GetItemCenter(int num)
         {
-            return (float)(num + 1 + _imgSize) * (float)Item.HEIGHT * 1.45f + 30;
+            return (num + 1 + _imgSize) * Item.HEIGHT * 1.45f + 30;
         }
 
         public FarseerGames.FarseerPhysics.Mathematics.Vector2 GetItemPos(int num)

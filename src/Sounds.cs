@@ -77,7 +77,7 @@ namespace ShootinGallery {
 		/// </summary>
 		public static void InitSounds() {
 			int before = -2;
-			waveOutGetVolume(IntPtr.Zero, ref before); ;
+			waveOutGetVolume(IntPtr.Zero, ref before);
 			if (before != 0)
 				waveOutSetVolume(IntPtr.Zero, 0);
 			Shotgun1();

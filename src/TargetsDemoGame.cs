@@ -138,7 +138,7 @@ namespace ShootinGallery
         public override void Click(int x, int y)
         {
             FarseerGames.FarseerPhysics.Collisions.Geom hitThing =
-                PhysiVals.World.Collide(PhysiVals.toMeters((float)x), PhysiVals.toMeters((float)y));
+                PhysiVals.World.Collide(PhysiVals.toMeters(x), PhysiVals.toMeters(y));
             if (hitThing != null)
             {
                 if (hitThing.Tag is TargetActor)

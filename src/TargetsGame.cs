@@ -42,8 +42,7 @@ namespace ShootinGallery
             // Once time runs out, the round ends only after the last target has left play.
             if (secondsLeft <= 0)// if there are no targets left game is done
             {
-                bool anys = drawnActors.Exists(delegate(Actor t){if (t is TargetActor)return true;return false;});
-                if (!anys)
+                if (!drawnActors.Exists(delegate(Actor t){if (t is TargetActor)return true;return false;}))
                 {
                     this.Done = true;
                     return;
@@ -54,10 +53,9 @@ namespace ShootinGallery
             {
                 // make sure there are at least 2 nonbonusTargets
                 
-                int nts = drawnActors.FindAll(delegate(Actor t) { if (t is TargetActor && !((TargetActor)t).IsBonus) return true; return false; }).Count;
                 // While time remains, at least two non-bonus targets stay in play, with at most
                 // one added per update.
-                if (nts < 2)
+                if (drawnActors.FindAll(delegate(Actor t) { if (t is TargetActor && !((TargetActor)t).IsBonus) return true; return false; }).Count < 2)
                 {
                     TargetActor target = new TargetActor(AddPoints);
                     // Spawns at y 700, just at the removal line. The test there is "> 700", so a
@@ -82,8 +80,7 @@ namespace ShootinGallery
 
                     if (this.secondsLeft <= 10)// There will be two bonuses at the end
                     {
-                        int nbts = drawnActors.FindAll(delegate(Actor t) { if (t is TargetActor && ((TargetActor)t).IsBonus) return true; return false; }).Count;
-                        if (nbts < 2)
+                        if (drawnActors.FindAll(delegate(Actor t) { if (t is TargetActor && ((TargetActor)t).IsBonus) return true; return false; }).Count < 2)
                         {
                             target = new TargetActor(AddPoints);
                             target.setTargetActor(PhysiVals.toMeters(new Vector2(240, 700)), 1.3f,
