@@ -183,13 +183,13 @@ namespace ShootinGallery
 
             // OpenGL
             gl.EnableClientState(0x8074);   // GL_VERTEX_ARRAY
-            gl.Enable(0x0BE2);              // GL_BLEND
-            gl.Enable(0x0B50);              // GL_LIGHTING
-            gl.Enable(0x4000);              // GL_LIGHT0
-            gl.EnableClientState(0x8078);   // GL_TEXTURE_COORD_ARRAY
-            gl.Enable(0x0DE1);              // GL_TEXTURE_2D
-            gl.ActiveTexture(0x84C0);       // GL_TEXTURE0
-            gl.ClientActiveTexture(0x84C0); // GL_TEXTURE0
+            gl.Enable(gl.BLEND);
+            gl.Enable(gl.LIGHTING);
+            gl.Enable(gl.LIGHT0);
+            gl.EnableClientState(gl.TEXTURE_COORD_ARRAY);
+            gl.Enable(gl.TEXTURE_2D);
+            gl.ActiveTexture(gl.GL_TEXTURE0);
+            gl.ClientActiveTexture(gl.GL_TEXTURE0);
 
         }
 
