@@ -141,22 +141,22 @@ namespace ShootinGallery
                 if (length < 16 * _scale)
                 {
                     pts = 8;
-                    color = 0xFFFCE94F;
+                    color = PhysiVals.YELLOW;
                 }
                 else if (length < 32 * _scale)
                 {
                     pts = 4;
-                    color = 0xFFEF2929;
+                    color = PhysiVals.RED;
                 }
                 else if (length < 48 * _scale)
                 {
                     pts = 2;
-                    color = 0xFF729FCF;
+                    color = PhysiVals.BLUE;
                 }
                 else if (length < 64 * _scale)
                 {
                     pts = 1;
-                    color = 0xFF2E3436;
+                    color = PhysiVals.BLACK;
                 }
                 // A miss still reports 0 here. Points are passed on before any multiplier is
                 // applied, and AddPoints scales them.
