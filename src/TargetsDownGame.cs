@@ -86,11 +86,11 @@ namespace ShootinGallery {
 			}
 			for (int i = 0; i < drawnActors.Count; i++) {
 				if (drawnActors[i] is TargetActor) {
-					TargetActor TA = drawnActors[i] as TargetActor;
+					TargetActor target = drawnActors[i] as TargetActor;
 					// 700 pixels is below the 640-pixel-tall view, so a target past it has fallen
 					// off screen.
-					if (PhysiVals.toPixels(TA.Body.Position.Y) > 700) {
-						TA.Active = false;
+					if (PhysiVals.toPixels(target.Body.Position.Y) > 700) {
+						target.Active = false;
 					}
 				}
 				if (!drawnActors[i].Active) {
@@ -116,28 +116,28 @@ namespace ShootinGallery {
 			Geom geom = PhysiVals.World.Collide(PhysiVals.toMeters(x), PhysiVals.toMeters(y));
 			if (geom != null) {
 				if (geom.Tag is TargetActor) {
-					TargetActor tempTarg = (TargetActor)geom.Tag;
-					uint col = tempTarg.Click(x, y);
+					TargetActor target = (TargetActor)geom.Tag;
+					uint col = target.Click(x, y);
 					// The target is deactivated even when its Click returns 0. That early return
 					// leaves the multiplier unchanged.
-					tempTarg.Active = false;
+					target.Active = false;
 					if (col == 0) //didn't click on target, dude
 						return;
-					TextActor pointsText = new TextActor(PhysiVals.toPixels(tempTarg.Body.Position),
-						"+" + (tempTarg.LastPoints * _multiplier).ToString(), 1.0f);
+					TextActor pointsText = new TextActor(PhysiVals.toPixels(target.Body.Position),
+						"+" + (target.LastPoints * _multiplier).ToString(), 1.0f);
 					pointsText.StartMove(-20, 10);
 					drawnActors.Add(pointsText);
 					if (Settings.ParticlesEnabled) {
 						ParticleActor ps = new ParticleActor();
-						ps.InitBigExplode(PhysiVals.toPixels(tempTarg.Body.Position), PhysiVals.toPixels(tempTarg.Body.LinearVelocity), col);
+						ps.InitBigExplode(PhysiVals.toPixels(target.Body.Position), PhysiVals.toPixels(target.Body.LinearVelocity), col);
 						drawnActors.Add(ps);
 					}
 
 					// Two scored hits in a row whose multiplied values add up to 144 queue a bonus
 					// target for the next Update.
-					if (_lastTargetPoints + (tempTarg.LastPoints * _multiplier) == 144)
+					if (_lastTargetPoints + (target.LastPoints * _multiplier) == 144)
 						_bonusTarget = true;
-					_lastTargetPoints = (tempTarg.LastPoints * _multiplier);
+					_lastTargetPoints = (target.LastPoints * _multiplier);
 				}
 				// Any geom under the tap raises the multiplier, even one not tagged as a target,
 				// and it is capped at 9. Only a tap on empty space resets it to 1.
